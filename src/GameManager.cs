@@ -120,9 +120,9 @@ public class GameManager : MonoBehaviour
         ResourseManager.KeepingFruits -= ResourseManager.Fruits;
         ResourseManager.Fruits = 0;
         SceneManage.Instance.NumSwitchScene(SceneManage.Instance.SceneIndex());
-        // The time scale is restored after the scene switch is requested so a restart from pause
-        // does not start frozen.
-        Time.timeScale = 1;
+        // The pause is undone after the scene switch is requested so a restart from pause does
+        // not start frozen or with the player's movement blocked.
+        PauseCancel();
     }
 
     public void BackToMenu(int index)
@@ -130,6 +130,6 @@ public class GameManager : MonoBehaviour
         ResourseManager.KeepingFruits -= ResourseManager.Fruits;
         ResourseManager.Fruits = 0;
         SceneManage.Instance.NumSwitchScene(index);
-        Time.timeScale = 1f;
+        PauseCancel();
     }
 }

@@ -260,9 +260,10 @@ public class MenuUIManager : MonoBehaviour
         {
             buyIndex = 1;
             Debug.Log("-150fr");
-            // The cost is taken from KeepingFruits, while totalFruits comes from PlayerControl on
-            // the next Update.
+            // The cost is taken from KeepingFruits and from PlayerControl's total, which the menu
+            // shows on the next Update and Exit saves.
             ResourseManager.KeepingFruits -= 150;
+            PlayerControl.TotalFruits -= 150;
 
             warning.SetActive(false);
             secretLevels.SetActive(true);

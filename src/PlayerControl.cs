@@ -41,9 +41,10 @@ public class PlayerControl : MonoBehaviour
     public static int TotalFruits { get { return totalFruits; } set { totalFruits = value; } }
     public static int TotalDeaths { get { return deaths; } }
     public static int TotalLevels { get { return completedLevels; } }
-    private static int deaths = 0;
-    private static int totalFruits = 0;
-    private static int completedLevels = 0;
+    // The counters start each launch from the totals that the menu's Exit saved.
+    private static int deaths = PlayerPrefs.GetInt("TotalDeaths");
+    private static int totalFruits = PlayerPrefs.GetInt("TotalFruits");
+    private static int completedLevels = PlayerPrefs.GetInt("TotalLevels");
     private static bool blockMoveX = false;
     private static bool blockMoveY = false;
     #endregion // public

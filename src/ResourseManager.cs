@@ -7,7 +7,8 @@ public class ResourseManager : MonoBehaviour
 {
     
     private static int collectedFruits = 0;
-    private static int fruits;
+    // The kept fruit starts each launch from the saved total, which PlayerControl copies it into.
+    private static int fruits = PlayerPrefs.GetInt("TotalFruits");
 
     private void Start()
     {
