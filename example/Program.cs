@@ -20,11 +20,12 @@ public static class Program
         PlayerPrefs.Save();
     }
 
-    /// <summary>Loads the first scene of the build.</summary>
+    /// <summary>Loads the first scene of the build and runs its first frame (Start), before any input.</summary>
     public static void Launch()
     {
         Scenes.Register();
         SceneManager.LoadScene(0);
+        Engine.Frame();
         Engine.Frame();
     }
 

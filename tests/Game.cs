@@ -12,6 +12,9 @@ using Xunit;
 /// <summary>Drives the example's scenes in this process, as the example does, through its own input steps.</summary>
 static class Game
 {
+    // The frame loop blocks the test's pool thread while the scripts' awaited delays need others.
+    static Game() => System.Threading.ThreadPool.SetMinThreads(8, 8);
+
     /// <summary>A new launch: the scripts' statics as a fresh start has them, preferences in a new file.</summary>
     public static void Launch(string prefs = "")
     {
@@ -22,7 +25,6 @@ static class Game
         PlayerPrefs.path = Path.GetTempFileName();
         File.WriteAllText(PlayerPrefs.path, prefs);
         Program.Launch();
-        Step("1");
     }
 
     /// <summary>Launches, then loads a level through the SceneManager.</summary>
@@ -40,7 +42,7 @@ static class Game
     public static Vector2 Velocity => Get<Rigidbody2D>("Player").velocity;
     public static string Animation(string name) => Get<Animator>(name).state;
     public static string Text(string name) => Get<UnityEngine.UI.Text>(name).text;
-    public static int Scene => SceneManager.GetActiveScene().buildIndex;
+    public static int SceneIndex => SceneManager.GetActiveScene().buildIndex;
 
     /// <summary>Reads or sets a script's private field, static when the target is a type.</summary>
     public static object Field(object target, string name, object value = null)

@@ -196,7 +196,8 @@ namespace UnityEngine
         internal static bool Touch(Bounds a, Bounds b, float slack) =>
             a.min.x <= b.max.x + slack && b.min.x <= a.max.x + slack && a.min.y <= b.max.y + slack && b.min.y <= a.max.y + slack;
 
-        /// <summary>Pushes a dynamic body out of a solid collider along one axis; it loses its speed into it.</summary>
+        /// <summary>Pushes a dynamic body out of a solid collider along one axis, against its motion, or where it
+        /// overlaps least when it has none on that axis; it loses its speed into the collider.</summary>
         static void PushOut(Rigidbody2D body, Collider2D own, Collider2D other, int axis)
         {
             Bounds a = own.bounds, b = other.bounds;
@@ -204,7 +205,9 @@ namespace UnityEngine
             if (!Touch(a, b, slack)) return;
             float lo = axis == 0 ? b.min.x - a.max.x : b.min.y - a.max.y;
             float hi = axis == 0 ? b.max.x - a.min.x : b.max.y - a.min.y;
+            float across = axis == 0 ? Math.Min(a.max.y - b.min.y, b.max.y - a.min.y) : Math.Min(a.max.x - b.min.x, b.max.x - a.min.x);
             float speed = axis == 0 ? body.velocity.x : body.velocity.y;
+            if (speed == 0 && Math.Min(-lo, hi) > across) return;
             float push = speed > 0 || speed == 0 && -lo < hi ? lo : hi;
             var p = body.transform.position;
             if (axis == 0) p.x += push; else p.y += push;
