@@ -114,7 +114,9 @@ public static class Scenes
             .Set("firstPoint", Make("HeadPoint1", 136, 1).transform).Set("secondPoint", Make("HeadPoint2", 136, 6).transform);
         var chain = Make("SpikedBall", 146, 4);
         chain.AddComponent<SpikedBall>().Set("ball", Solid("Ball", 146, 1, 1, 1, 0, chain)).Set("speed", 90f);
-        game.Set("end", Solid("End", 156, 0.5f, 1, 1));
+        var end = Solid("End", 156, 0.5f, 1, 1);
+        end.AddComponent<End>();
+        game.Set("end", end);
     }
 
     static void LastLevel()
