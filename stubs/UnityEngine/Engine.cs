@@ -137,7 +137,7 @@ namespace UnityEngine
 
         static void Broadcast(string message)
         {
-            foreach (var b in Live()) if (Running(b)) Send(b, message);
+            foreach (var b in Live()) Send(b, message);
         }
 
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();

@@ -25,9 +25,8 @@ namespace UnityEngine
         public static void Destroy(Object o) { if (o) Engine.destroying.Add(o); }
 
         /// <summary>Copies a prefab or object with its components' fields; references into the original point at the copy.</summary>
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        public static GameObject Instantiate(GameObject source, Vector3 position, Quaternion rotation)
         {
-            var source = (original as Component)?.gameObject ?? original as GameObject;
             var copy = new GameObject(source.name + "(Clone)") { tag = source.tag, layer = source.layer };
             copy.transform.localScale = source.transform.localScale;
             copy.transform.position = position;
@@ -45,7 +44,7 @@ namespace UnityEngine
                     }
             }
             copy.WakeUp();
-            return original is GameObject ? copy as T : copy.GetComponent(original.GetType()) as T;
+            return copy;
         }
     }
 
@@ -88,7 +87,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        internal Component GetComponent(Type t) => components.FirstOrDefault(t.IsInstanceOfType);
 
         public T GetComponentInChildren<T>()
         {
