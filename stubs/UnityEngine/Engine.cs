@@ -161,24 +161,26 @@ namespace UnityEngine
                 if (body.bodyType == RigidbodyType2D.Static) continue;
                 bool dynamic = body.bodyType == RigidbodyType2D.Dynamic;
                 if (dynamic) body.velocity.y -= 9.81f * body.gravityScale * dt;
+                var solid = colliders.Where(c => !c.isTrigger).ToLookup(c => c.gameObject == body.gameObject);
                 for (int axis = 0; axis < 2; axis++)
                 {
                     var p = body.transform.position;
                     if (axis == 0) p.x += body.velocity.x * dt; else p.y += body.velocity.y * dt;
                     body.transform.position = p;
                     if (!dynamic) continue;
-                    foreach (var own in colliders.Where(c => c.gameObject == body.gameObject && !c.isTrigger))
-                        foreach (var other in colliders.Where(c => c.gameObject != body.gameObject && !c.isTrigger))
+                    foreach (var own in solid[true])
+                        foreach (var other in solid[false])
                             PushOut(body, own, other, axis);
                 }
             }
 
+            var moving = colliders.Where(c => c.GetComponent<Rigidbody2D>() is Rigidbody2D r && r.bodyType != RigidbodyType2D.Static).ToHashSet();
             var now = new Dictionary<(GameObject, GameObject), Contact>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    if (a.gameObject == b.gameObject || !Moves(a) && !Moves(b) || !Touch(a.bounds, b.bounds, 0.001f)) continue;
+                    if (a.gameObject == b.gameObject || !moving.Contains(a) && !moving.Contains(b) || !Touch(a.bounds, b.bounds, 0.001f)) continue;
                     var key = (a.gameObject, b.gameObject);
                     if (!now.ContainsKey(key) && !now.ContainsKey((b.gameObject, a.gameObject)))
                         now[key] = new Contact { a = a, b = b, trigger = a.isTrigger || b.isTrigger };
@@ -190,8 +192,6 @@ namespace UnityEngine
             contacts.Clear();
             foreach (var pair in now) contacts[pair.Key] = pair.Value;
         }
-
-        static bool Moves(Collider2D c) => c.GetComponent<Rigidbody2D>() is Rigidbody2D r && r.bodyType != RigidbodyType2D.Static;
 
         internal static bool Touch(Bounds a, Bounds b, float slack) =>
             a.min.x <= b.max.x + slack && b.min.x <= a.max.x + slack && a.min.y <= b.max.y + slack && b.min.y <= a.max.y + slack;
