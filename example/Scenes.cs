@@ -31,7 +31,6 @@ public static class Scenes
         var levels = Enumerable.Range(1, 11).Select(n =>
         {
             var button = ButtonOn("Level" + n, () => menu.StartLevel(n));
-            button.enabled = n == 1;
             button.gameObject.AddComponent<Image>().sprite = n == 1 ? icons[0] : blocked;
             return button.gameObject;
         }).ToArray();

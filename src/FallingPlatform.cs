@@ -28,10 +28,13 @@ public class FallingPlatform : MonoBehaviour
             // The z term is Quaternion.identity.z, which is 0, so only y changes.
             transform.position -= new Vector3(0, 1f, Quaternion.identity.z) * Time.deltaTime * speed;
             await Task.Delay(70);
+            // A restart during a delay destroys the platform, and its continuation then stops.
+            if (this == null) return;
             transform.position += new Vector3(0, 3.6f, Quaternion.identity.z) * Time.deltaTime * speed;
             animator.StopPlayback();
             animator.Play("FallingPlatformOff");
             await Task.Delay(1000);
+            if (this == null) return;
             rb.bodyType = RigidbodyType2D.Dynamic;
             // The collider is disabled before unparenting, so the Player drops off rather than
             // falling with the platform.

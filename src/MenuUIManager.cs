@@ -96,20 +96,21 @@ public class MenuUIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs only on the first launch, while the saved repeatTimes is below 1, and locks every level
-    /// button except index 0.
+    /// Locks every level button except index 0 each time the menu opens, and AccessToLevel unlocks
+    /// the reached ones. On the first launch, while the saved repeatTimes is below 1, it also saves
+    /// repeatTimes and enables the secret-level button.
     /// </summary>
     void SetButtonOff()
     {
+        for (int i = 1; i < lockedLevelsIcn.Length; i++)
+        {
+            lockedLevelsIcn[i].GetComponent<Button>().enabled = false;
+        }
+
         if(repeatTimes < 1)
         {
-            for (int i = 1; i < lockedLevelsIcn.Length; i++)
-            {
-                lockedLevelsIcn[i].GetComponent<Button>().enabled = false;
-            }
-
             repeatTimes = 1;
-            // Saving repeatTimes = 1 stops the lock from running again on later launches.
+            // Saving repeatTimes = 1 marks the first launch as done.
             PlayerPrefs.SetInt("repeatTimes", repeatTimes);
             selectSecretLevel.GetComponent<Button>().enabled = true;
         }

@@ -78,9 +78,10 @@ public class MenuTests
         var saved = File.ReadAllText(prefs);
         foreach (var line in new[] { "TotalFruits=50", "TotalDeaths=3", "TotalLevels=1", "buyIndex=1", "Volume=0.5" })
             Assert.Contains(line, saved);
-        string second = Run(dir, "show Level2", "show VolumeSlider", "click Secret", "click Level1 30", "Escape", "click Menu 2");
+        string second = Run(dir, "show Level2 show Level3", "show VolumeSlider", "click Secret", "click Level1 30", "Escape", "click Menu 2 show Level3");
         Assert.Contains("TotalFruits=50 | TotalDeaths=3 | TotalLevels=1 | SecretPanel", second);
         Assert.Contains("Level2 at (0, 0), shown, button enabled", second);
+        Assert.Equal(3, second.Split("Level3 at (0, 0), shown, button disabled").Length);
         Assert.Contains("slider 0.5", second);
         Assert.EndsWith("scene 0 | time 1 | no Player | TotalFruits=50 | TotalDeaths=3 | TotalLevels=1", second.Split(" | fullScreen")[^2]);
     }
