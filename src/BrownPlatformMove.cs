@@ -29,7 +29,7 @@ public class BrownPlatformMove : MonoBehaviour
     /// </summary>
     void CheckingOnPlatform()
     {
-        onPlatform = (bool)Physics2D.BoxCast(colliderG.bounds.center, colliderG.bounds.size, 0f, Vector2.up, 0.2f, platformMask);
+        onPlatform = Physics2D.BoxCast(colliderG.bounds.center, colliderG.bounds.size, 0f, Vector2.up, 0.2f, platformMask);
 
         if (onPlatform)
         {

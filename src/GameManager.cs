@@ -12,8 +12,8 @@ public class GameManager : MonoBehaviour
     bool onPause;
     bool inMenu;
 
-    static int index;
-    public static int EndIndex { get { return index; } set { index = value; } }
+    static int endIndex;
+    public static int EndIndex { get { return endIndex; } set { endIndex = value; } }
 
     void Awake()
     {

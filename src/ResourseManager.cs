@@ -8,13 +8,13 @@ public class ResourseManager : MonoBehaviour
     
     private static int collectedFruits = 0;
     // The kept fruit starts each launch from the saved total, which PlayerControl copies it into.
-    private static int fruits = PlayerPrefs.GetInt("TotalFruits");
+    private static int keepingFruits = PlayerPrefs.GetInt("TotalFruits");
 
     private void Start()
     {
         Fruits = 0;
     }
 
-    public static int KeepingFruits { get { return fruits; }  set { fruits = value; } }
+    public static int KeepingFruits { get { return keepingFruits; }  set { keepingFruits = value; } }
     public static int Fruits { get { return collectedFruits; } set { collectedFruits = value; } }
 }
