@@ -9,7 +9,7 @@ using static Game;
 public class LevelTests
 {
     [Fact]
-    public void Job12_PlatformsCarryDipAndFall()
+    public void PlatformsCarryDipAndFall()
     {
         Level();
         Step("at 76 2.76");
@@ -37,7 +37,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void Job13_TrapsMoveKillAndTakeBackOnlyThisAttemptsFruit()
+    public void TrapsMoveKillAndTakeBackOnlyThisAttemptsFruit()
     {
         Level();
         ResourseManager.KeepingFruits = 10;
@@ -62,7 +62,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void Job14_FinishingALevelCountsOnceAndLoadsTheNext()
+    public void FinishingALevelCountsOnceAndLoadsTheNext()
     {
         Level();
         Assert.NotNull(Get<End>("End"));
@@ -78,7 +78,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void Job15_FinishingTheLastLevelShowsTheFinalPanel()
+    public void FinishingTheLastLevelShowsTheFinalPanel()
     {
         Level(2);
         Step("at 5 0.5");
@@ -89,7 +89,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void Job16_PauseStopsTimeAndRestartOrMenuLetThePlayerMoveAgain()
+    public void PauseStopsTimeAndRestartOrMenuLetThePlayerMoveAgain()
     {
         Level();
         var player = Find("Player");
@@ -117,7 +117,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void Job17_WindowAndCursorKeys()
+    public void WindowAndCursorKeys()
     {
         Level();
         bool full = Screen.fullScreen;
@@ -130,7 +130,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void Job18_CheckpointPlaysOnTheFirstTouchOnly()
+    public void CheckpointPlaysOnTheFirstTouchOnly()
     {
         Level();
         Step("at -3 0.5");
@@ -149,7 +149,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void Job19_SlidesChangeEverySecond()
+    public void SlidesChangeEverySecond()
     {
         Level();
         Step("30");

@@ -9,7 +9,7 @@ using static Game;
 public class MenuTests
 {
     [Fact]
-    public void Job1_MenuShowsTheLiveCounters()
+    public void MenuShowsTheLiveCounters()
     {
         Launch();
         PlayerControl.TotalFruits = 7;
@@ -20,7 +20,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job2_LevelButtonsUnlockWithProgressAndLockedOnesIgnoreClicks()
+    public void LevelButtonsUnlockWithProgressAndLockedOnesIgnoreClicks()
     {
         Launch();
         Assert.True(Get<Button>("Level1").enabled);
@@ -36,7 +36,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job3_StartLevelPlaysTheTransitionThenLoadsHalfASecondLater()
+    public void StartLevelPlaysTheTransitionThenLoadsHalfASecondLater()
     {
         Launch();
         Step("click Level1 10");
@@ -49,7 +49,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job4_SecretLevelsCost150FruitOnce()
+    public void SecretLevelsCost150FruitOnce()
     {
         Launch();
         ResourseManager.KeepingFruits = PlayerControl.TotalFruits = 149;
@@ -68,7 +68,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job5_ExitSavesAndQuitsAndTheNextLaunchStartsFromTheSave()
+    public void ExitSavesAndQuitsAndTheNextLaunchStartsFromTheSave()
     {
         string dir = Directory.CreateTempSubdirectory().FullName, prefs = Path.Combine(dir, "PlayerPrefs.txt");
         File.WriteAllText(prefs, "TotalFruits=200\nTotalDeaths=3\nTotalLevels=1\n");
@@ -101,7 +101,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job6_VolumeFollowsTheSliderAndIsSaved()
+    public void VolumeFollowsTheSliderAndIsSaved()
     {
         Launch("Volume=0.4");
         Assert.Equal(0.4f, Get<Slider>("VolumeSlider").value);

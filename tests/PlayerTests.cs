@@ -6,7 +6,7 @@ using static Game;
 public class PlayerTests
 {
     [Fact]
-    public void Job7_WalksTurnsAndJumpsTwiceButNotThrice()
+    public void WalksTurnsAndJumpsTwiceButNotThrice()
     {
         Level();
         Step("right 10");
@@ -29,7 +29,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void Job8_SlidesDownAWallAndJumpsOffAwayFromIt()
+    public void SlidesDownAWallAndJumpsOffAwayFromIt()
     {
         Level();
         Step("at -6.5 0.5");
@@ -41,7 +41,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void Job9_EachFruitCountsOnceAndIsGone()
+    public void EachFruitCountsOnceAndIsGone()
     {
         Level();
         Step("at 2 0.5");
@@ -52,7 +52,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void Job10_BoxTakesTwoHitsThenBreaksIntoFallingFruit()
+    public void BoxTakesTwoHitsThenBreaksIntoFallingFruit()
     {
         Level();
         Step("at 8.5 0.5");
@@ -67,7 +67,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void Job11_BoostersThrowUpTheFanHoldsAndSandSlows()
+    public void BoostersThrowUpTheFanHoldsAndSandSlows()
     {
         Level();
         Step("at 13 0.5");
