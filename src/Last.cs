@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Empty script with no behaviour.
+/// Marker component; PlayerControl counts the last level as completed only when LEnd carries it.
 /// </summary>
 public class Last : MonoBehaviour
 {
